@@ -280,8 +280,8 @@ namespace De.Selmerex.Din66025
           if (myNewXYZA)
           {
             myNewXYZA = false;
-            InsertM03M05(myPolygon);
-            Save(myPolygon);
+            InsertM03M05(ref myPolygon);
+            Save(ref myPolygon);
           }
         }
       }
@@ -394,7 +394,7 @@ namespace De.Selmerex.Din66025
             case 59: { myGxx = 101; myIndex = myG53G60.SetG54_G59(59, aLine, myIndex + 1); } break;
             case 60: { myGxx = 101; myG53G60.SetG60(); myIndex += 2; } break;
             case 80: { myG84.Reset(); myGxx = 0; myIndex += 2; } break;
-            case 84: { myGxx = 84; myIndex = myG84.Set(myPolygon, aLine, myIndex + 1); myG84.Polygons.ForEach(delegate(byte[] theBytes) { Position myPolygon1 = new Position(); myPolygon1.Set(theBytes); InsertM03M05(myPolygon1); Save(myPolygon1); }); } break;
+            case 84: { myGxx = 84; myIndex = myG84.Set(ref myPolygon, aLine, myIndex + 1); myG84.Polygons.ForEach(delegate(byte[] theBytes) { Position myPolygon1 = new Position(); myPolygon1.Set(theBytes); InsertM03M05(ref myPolygon1); Save(ref myPolygon1); }); } break;
             case 86: { myGxx = 86; } break;
             case 87: { myGxx = 87; myIndex = SetG87(aLine, myIndex); } break;
             // G90 clears all incremental bases, so later words are absolute again.
@@ -425,12 +425,12 @@ namespace De.Selmerex.Din66025
       if ((myList.Count == 0) || (myList[myList.Count - 1].Diameter == -1))
         throw new Exception(string.Format("No diameter found in commad G87! (text line {0})", myID));
       myProperties.ToolDiameter = myList[myList.Count - 1].Diameter;
-      aIndex = myG87.Set(myPolygon, aLine, aIndex + 1);
+      aIndex = myG87.Set(ref myPolygon, aLine, aIndex + 1);
       myG87.Polygons.ForEach(delegate(byte[] theBytes)
       {
         Position myPolygon1 = new Position();
         myPolygon1.Set(theBytes);
-        InsertM03M05(myPolygon1); Save(myPolygon1);
+        InsertM03M05(ref myPolygon1); Save(ref myPolygon1);
       });
       return aIndex;
     }
@@ -453,7 +453,7 @@ namespace De.Selmerex.Din66025
             {
               Position myPolygon1 = new Position();
               myPolygon1.Set(theBytes);
-              InsertM03M05(myPolygon1); Save(myPolygon1);
+              InsertM03M05(ref myPolygon1); Save(ref myPolygon1);
             });
             // After an arc, the current position is its last point. M00 is cleared from it so the
             // stop is not repeated on the next move.
@@ -477,15 +477,16 @@ namespace De.Selmerex.Din66025
     /// M03 is inserted only when the up/down state differs from the last saved point. If nothing
     /// has been saved yet, it is inserted only when the first point is down.
     /// </summary>
-    private void InsertM03M05(Position aPolygon)
+    private void InsertM03M05(ref Position aPolygon)
     {
       Position? myLastSavedPolygon = null;
       if (myProperties.AddM03M05)
       {
         if ((myList.Count > 0) && (myList[myList.Count - 1].List.Count > 0))
         {
-          myLastSavedPolygon = new Position();
-          myLastSavedPolygon.Value.Set(myList[myList.Count - 1].List[myList[myList.Count - 1].List.Count - 1]);
+          Position myLast = new Position();
+          myLast.Set(myList[myList.Count - 1].List[myList[myList.Count - 1].List.Count - 1]);
+          myLastSavedPolygon = myLast;
         }
         if (myLastSavedPolygon != null)
         {
@@ -595,13 +596,13 @@ namespace De.Selmerex.Din66025
         if (myTime != 0)
         {
           myPolygon.Wait = (uint)(myTime * 1000);
-          InsertM03M05(myPolygon);
-          Save(myPolygon);
+          InsertM03M05(ref myPolygon);
+          Save(ref myPolygon);
         }
       }
     }
 
-    private void Save(Position aPolygon)
+    private void Save(ref Position aPolygon)
     {
       aPolygon.IndexOfLine = myID;
 

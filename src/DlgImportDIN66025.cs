@@ -13,6 +13,7 @@ namespace De.Selmerex.Din66025
 		private System.ComponentModel.IContainer components;
 		private De.Selmerex.Din66025.SimpleFileDin66025Control fileDin66025Control;
 		private System.Windows.Forms.Button buttonOK;
+		private System.Windows.Forms.Button buttonHelp;
 		private De.Selmerex.Din66025.SimpleFileDin66025Control fileDin66025ControlImport;
 		private De.Selmerex.Din66025.SimpleFileDin66025Control fileDin66025Control1;
 
@@ -39,6 +40,7 @@ namespace De.Selmerex.Din66025
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DlgImportDIN66025));
 			this.buttonOK = new System.Windows.Forms.Button();
+			this.buttonHelp = new System.Windows.Forms.Button();
 			this.fileDin66025Control = new De.Selmerex.Din66025.SimpleFileDin66025Control();
 			this.fileDin66025ControlImport = new De.Selmerex.Din66025.SimpleFileDin66025Control();
 			this.fileDin66025Control1 = new De.Selmerex.Din66025.SimpleFileDin66025Control();
@@ -50,6 +52,13 @@ namespace De.Selmerex.Din66025
 			resources.ApplyResources(this.buttonOK, "buttonOK");
 			this.buttonOK.Name = "buttonOK";
 			this.buttonOK.UseVisualStyleBackColor = true;
+			// 
+			// buttonHelp
+			// 
+			resources.ApplyResources(this.buttonHelp, "buttonHelp");
+			this.buttonHelp.Name = "buttonHelp";
+			this.buttonHelp.UseVisualStyleBackColor = true;
+			this.buttonHelp.Click += new System.EventHandler(this.buttonHelp_Click);
 			// 
 			// fileDin66025Control
 			// 
@@ -80,6 +89,7 @@ namespace De.Selmerex.Din66025
 			resources.ApplyResources(this, "$this");
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.Controls.Add(this.buttonOK);
+			this.Controls.Add(this.buttonHelp);
 			this.Controls.Add(this.fileDin66025Control);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.MaximizeBox = false;

@@ -41,9 +41,9 @@ namespace De.Selmerex.Din66025
     /// <summary>
     /// Parses the line and rebuilds Polygons from the current position.
     /// </summary>
-    public int Set(Position aPolygon, string aLine, int aIndex)
+    public int Set(ref Position aPolygon, string aLine, int aIndex)
     {
-      int nIndex = Init(aPolygon, aLine, aIndex);
+      int nIndex = Init(ref aPolygon, aLine, aIndex);
       Create(aPolygon);
 
       return nIndex;
@@ -162,7 +162,7 @@ namespace De.Selmerex.Din66025
       myList.Add(aPosition.ToByteArray());
     }
 
-    private int Init(Position aPolygon, string aLine, int aIndex)
+    private int Init(ref Position aPolygon, string aLine, int aIndex)
     {
       int nIndex = aLine.IndexOf("X", aIndex);
       if (nIndex != -1)

@@ -37,9 +37,9 @@ namespace De.Selmerex.Din66025
     /// Reads the parameters, then builds the whole pocket at once; the list is then available
     /// through Polygons.
     /// </summary>
-    public int Set(Position aPolygon, string aLine, int aIndex)
+    public int Set(ref Position aPolygon, string aLine, int aIndex)
     {
-      int nIndex = Init(aPolygon, aLine, aIndex);
+      int nIndex = Init(ref aPolygon, aLine, aIndex);
       myG87Arc.Create(aPolygon, this);
       return nIndex;
     }
@@ -48,7 +48,7 @@ namespace De.Selmerex.Din66025
     /// Each letter is searched from aIndex onward; missing letters keep the values from the
     /// previous call. X and Y change the caller's position.
     /// </summary>
-    private int Init(Position aPolygon, string aLine, int aIndex)
+    private int Init(ref Position aPolygon, string aLine, int aIndex)
     {
       int nIndex = aLine.IndexOf("X", aIndex);
       if (nIndex != -1)

@@ -117,7 +117,6 @@ namespace De.Selmerex.Din66025
         for (int aIndex = 0; aIndex < myList.Count; aIndex++)
         {
           Position aPosition = new Position();
-          // Speed is set on a copy decoded from the stored bytes and never written back to myList.
           aPosition.Set(myList[aIndex]);
           if (aLast != null)
           {
@@ -129,6 +128,7 @@ namespace De.Selmerex.Din66025
             {
               aPosition.Speed = (float) aG87.F;
             }
+            myList[aIndex] = aPosition.ToByteArray();
           }
 
           aLast = aPosition;

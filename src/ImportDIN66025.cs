@@ -147,7 +147,7 @@ namespace De.Selmerex.Din66025
                     }
                     // M03 and M05 both undo the M04 output, but only when M04 is enabled in the
                     // properties.
-                    ResetM04(aPolygon);
+                    ResetM04(ref aPolygon);
                     break;
                 // Gegendruck aus
                 case C_M04:
@@ -213,7 +213,7 @@ namespace De.Selmerex.Din66025
                     break;
                 case C_M05:
                     aPolygon.Set(De.Selmerex.Source.C_Commands1.Gegendruck, false); // gegendruck aus
-                    ResetM04(aPolygon);
+                    ResetM04(ref aPolygon);
                     break;
                 // Programmende
                 case C_M30:
@@ -241,56 +241,56 @@ namespace De.Selmerex.Din66025
                     // relais 3
                     if (myRelay3On == aMxx && myProperties.Relay3.On)
                     {
-                        SetRelay(aPolygon, myProperties.Relay3.RelayNumber, true);
+                        SetRelay(ref aPolygon, myProperties.Relay3.RelayNumber, true);
                     }
                     else if (myRelay3Off == aMxx && myProperties.Relay3.On)
                     {
-                        SetRelay(aPolygon, myProperties.Relay3.RelayNumber, false);
+                        SetRelay(ref aPolygon, myProperties.Relay3.RelayNumber, false);
                     }
                     // relais 4
                     else if (myRelay4On == aMxx && myProperties.Relay4.On)
                     {
-                        SetRelay(aPolygon, myProperties.Relay4.RelayNumber, true);
+                        SetRelay(ref aPolygon, myProperties.Relay4.RelayNumber, true);
                     }
                     else if (myRelay4Off == aMxx && myProperties.Relay4.On)
                     {
-                        SetRelay(aPolygon, myProperties.Relay4.RelayNumber, false);
+                        SetRelay(ref aPolygon, myProperties.Relay4.RelayNumber, false);
                     }
                     // relais 5
                     else if (myRelay5On == aMxx && myProperties.Relay5.On)
                     {
-                        SetRelay(aPolygon, myProperties.Relay5.RelayNumber, true);
+                        SetRelay(ref aPolygon, myProperties.Relay5.RelayNumber, true);
                     }
                     else if (myRelay5Off == aMxx && myProperties.Relay5.On)
                     {
-                        SetRelay(aPolygon, myProperties.Relay5.RelayNumber, false);
+                        SetRelay(ref aPolygon, myProperties.Relay5.RelayNumber, false);
                     }
                     // relais 6
                     else if (myRelay6On == aMxx && myProperties.Relay6.On)
                     {
-                        SetRelay(aPolygon, myProperties.Relay6.RelayNumber, true);
+                        SetRelay(ref aPolygon, myProperties.Relay6.RelayNumber, true);
                     }
                     else if (myRelay6Off == aMxx && myProperties.Relay6.On)
                     {
-                        SetRelay(aPolygon, myProperties.Relay6.RelayNumber, false);
+                        SetRelay(ref aPolygon, myProperties.Relay6.RelayNumber, false);
                     }
                     // relais 7
                     else if (myRelay7On == aMxx && myProperties.Relay7.On)
                     {
-                        SetRelay(aPolygon, myProperties.Relay7.RelayNumber, true);
+                        SetRelay(ref aPolygon, myProperties.Relay7.RelayNumber, true);
                     }
                     else if (myRelay7Off == aMxx && myProperties.Relay7.On)
                     {
-                        SetRelay(aPolygon, myProperties.Relay7.RelayNumber, false);
+                        SetRelay(ref aPolygon, myProperties.Relay7.RelayNumber, false);
                     }
                     // relais 8
                     else if (myRelay8On == aMxx && myProperties.Relay8.On)
                     {
-                        SetRelay(aPolygon, myProperties.Relay8.RelayNumber, true);
+                        SetRelay(ref aPolygon, myProperties.Relay8.RelayNumber, true);
                     }
                     else if (myRelay8Off == aMxx && myProperties.Relay8.On)
                     {
-                        SetRelay(aPolygon, myProperties.Relay8.RelayNumber, false);
+                        SetRelay(ref aPolygon, myProperties.Relay8.RelayNumber, false);
                     }
                     break;
             }
@@ -301,7 +301,7 @@ namespace De.Selmerex.Din66025
         /// </summary>
         /// <param name="aRelay"></param>
         /// <param name="aOn"></param>
-        private void SetRelay(De.Selmerex.Source.Position aPolygon, byte aRelay, bool aOn)
+        private void SetRelay(ref De.Selmerex.Source.Position aPolygon, byte aRelay, bool aOn)
         {
             // Relay numbers outside 3 to 8 and 10 to 17 are ignored without an error.
             switch (aRelay)
@@ -353,7 +353,7 @@ namespace De.Selmerex.Din66025
         /// <summary>
         /// Ausfuehrung eines M04-Programmcodes
         /// </summary>
-        private void ResetM04(De.Selmerex.Source.Position aPolygon)
+        private void ResetM04(ref De.Selmerex.Source.Position aPolygon)
         {
             if (myProperties.M04)
             {
