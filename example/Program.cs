@@ -28,28 +28,28 @@ namespace De.Selmerex.Din66025.Example
         using (StreamReader myReader = new StreamReader(mySettingsFile))
           mySettings = (DinProperties)mySerializer.Deserialize(myReader);
 
-      I_FileReader myReader1 = new Din66025Reader(mySettings);
-      Console.WriteLine("{0} ({1})", myReader1.Name, myReader1.FileType);
-      if (!myReader1.IsThis(aArgs[0]))
+      I_FileReader myFileReader = new Din66025Reader(mySettings);
+      Console.WriteLine("{0} ({1})", myFileReader.Name, myFileReader.FileType);
+      if (!myFileReader.IsThis(aArgs[0]))
       {
         Console.WriteLine("{0} is not a DIN 66025 / ISEL NCP program.", aArgs[0]);
         return 1;
       }
-      myReader1.ShowProperties(null, new HelpSettings());
+      myFileReader.ShowProperties(null, new HelpSettings());
       try
       {
-        myReader1.Create(aArgs[0]);
+        myFileReader.Create(aArgs[0]);
       }
       catch (Exception myException)
       {
-        Console.WriteLine("Import failed: {0} {1}", myException.Message, myReader1.Message);
+        Console.WriteLine("Import failed: {0} {1}", myException.Message, myFileReader.Message);
         return 1;
       }
       if (mySettingsFile != null)
         using (StreamWriter myWriter = new StreamWriter(mySettingsFile))
           mySerializer.Serialize(myWriter, mySettings);
 
-      foreach (Layer myLayer in myReader1.GetVectors())
+      foreach (Layer myLayer in myFileReader.GetVectors())
       {
         Console.WriteLine("Layer T{0} D{1}: {2} points, min X{3} Y{4} Z{5}, max X{6} Y{7} Z{8}", myLayer.Txx, myLayer.Diameter, myLayer.List.Count,
           myLayer.Min.X, myLayer.Min.Y, myLayer.Min.Z, myLayer.Max.X, myLayer.Max.Y, myLayer.Max.Z);
@@ -62,7 +62,7 @@ namespace De.Selmerex.Din66025.Example
             myPoint.Get(C_Commands1.M03) ? " M03" : "", myPoint.IsM00() ? " M00" : "");
         }
       }
-      Console.WriteLine("Read {0} of {1}", myReader1.CurrentCount, myReader1.MaxCount);
+      Console.WriteLine("Read {0} of {1}", myFileReader.CurrentCount, myFileReader.MaxCount);
       return 0;
     }
   }

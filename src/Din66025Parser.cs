@@ -89,6 +89,9 @@ namespace De.Selmerex.Din66025
       myCurrent = "";
     }
 
+    /// <summary>
+    /// Open reads the whole file at once, so nothing stays open; Current and Counter are kept.
+    /// </summary>
     public void Close()
     {
     }

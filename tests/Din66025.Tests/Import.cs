@@ -18,9 +18,9 @@ namespace De.Selmerex.Din66025.Tests
       return myFile;
     }
 
-    public static List<Position> Points(Layer aLayer)
+    public static List<Position> Points(List<byte[]> aBytes)
     {
-      return aLayer.List.Select(delegate(byte[] theBytes) { Position myPosition = new Position(); myPosition.Set(theBytes); return myPosition; }).ToList();
+      return aBytes.Select(delegate(byte[] theBytes) { Position myPosition = new Position(); myPosition.Set(theBytes); return myPosition; }).ToList();
     }
 
     /// <summary>
@@ -28,14 +28,9 @@ namespace De.Selmerex.Din66025.Tests
     /// </summary>
     public static List<Position> Run(string aProgram, DinProperties aProperties = null)
     {
-      return Layers(aProgram, aProperties).SelectMany(Points).ToList();
-    }
-
-    public static List<Layer> Layers(string aProgram, DinProperties aProperties = null)
-    {
       Din66025Reader myReader = new Din66025Reader(aProperties ?? new DinProperties());
       myReader.Create(Write(aProgram));
-      return myReader.GetVectors();
+      return myReader.GetVectors().SelectMany(theLayer => Points(theLayer.List)).ToList();
     }
   }
 }

@@ -46,7 +46,7 @@ namespace De.Selmerex.Din66025.Tests
       myStart.Set(10, 0, 0);
       myArc.SetParams(0, 0, 10, 0, -2, 3, myStart, false, 0, 0);
       myArc.Create();
-      List<Position> myPoints = myArc.PolygonList.Select(delegate(byte[] theBytes) { Position myPosition = new Position(); myPosition.Set(theBytes); return myPosition; }).ToList();
+      List<Position> myPoints = Import.Points(myArc.PolygonList);
       Assert.Equal(200, myPoints.Count);
       Assert.True(myPoints[0].Y > 0);
       Assert.Contains(myPoints, thePoint => thePoint.X < -9.9);

@@ -32,14 +32,14 @@ namespace De.Selmerex.Din66025.Tests
 
       Assert.Equal(new byte[] { 1, 2 }, myLayers.Select(theLayer => theLayer.Txx));
       Assert.Equal(new double[] { 2, 3 }, myLayers.Select(theLayer => theLayer.Diameter));
-      List<Position> myFirst = Import.Points(myLayers[0]);
+      List<Position> myFirst = Import.Points(myLayers[0].List);
       Assert.Equal(2, myFirst.Count);
       Assert.False(myFirst[0].IsDown());
       Assert.Equal(1000f, myFirst[0].Speed);
       Assert.Equal(500u, myFirst[0].SpindleSpeed);
       Assert.True(myFirst[1].IsDown());
       Assert.Equal(-1f, myFirst[1].Z);
-      Position mySecond = Import.Points(myLayers[1]).Single();
+      Position mySecond = Import.Points(myLayers[1].List).Single();
       Assert.Equal(10f, mySecond.X);
       Assert.Equal(200f, mySecond.Speed);
 
@@ -94,7 +94,7 @@ namespace De.Selmerex.Din66025.Tests
     {
       Din66025Reader myReader = new Din66025Reader(new DinProperties());
       myReader.Create(Import.Write("G00 X1 Y2 Z3\nG01 Z-1\nMOVEABS X5000\n"), new ExtraInstructionSettings());
-      List<Position> myPoints = Import.Points(myReader.GetVectors().Single());
+      List<Position> myPoints = Import.Points(myReader.GetVectors().Single().List);
       Assert.Equal(new float?[] { 3, -1, -1 }, myPoints.Select(thePoint => thePoint.Z));
       Assert.Equal(1f, myPoints[1].X);
       Assert.Equal(5000f, myPoints[2].X);
