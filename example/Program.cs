@@ -30,14 +30,14 @@ namespace De.Selmerex.Din66025.Example
 
       I_FileReader myFileReader = new Din66025Reader(mySettings);
       Console.WriteLine("{0} ({1})", myFileReader.Name, myFileReader.FileType);
-      if (!myFileReader.IsThis(aArgs[0]))
-      {
-        Console.WriteLine("{0} is not a DIN 66025 / ISEL NCP program.", aArgs[0]);
-        return 1;
-      }
-      myFileReader.ShowProperties(null, new HelpSettings());
       try
       {
+        if (!myFileReader.IsThis(aArgs[0]))
+        {
+          Console.WriteLine("{0} is not a DIN 66025 / ISEL NCP program.", aArgs[0]);
+          return 1;
+        }
+        myFileReader.ShowProperties(null, new HelpSettings());
         myFileReader.Create(aArgs[0]);
       }
       catch (Exception myException)
@@ -57,9 +57,13 @@ namespace De.Selmerex.Din66025.Example
         {
           Position myPoint = new Position();
           myPoint.Set(myBytes);
-          Console.WriteLine("  line {0}: X{1} Y{2} Z{3} A{4} {5} F{6} S{7} wait {8} out {9}{10}{11}", myPoint.IndexOfLine, myPoint.X, myPoint.Y, myPoint.Z, myPoint.A,
+          string myCommands = "";
+          foreach (C_Commands1 myCommand in Enum.GetValues(typeof(C_Commands1)))
+            if (myPoint.Get(myCommand))
+              myCommands += " " + myCommand;
+          Console.WriteLine("  line {0}: X{1} Y{2} Z{3} A{4} {5} F{6} S{7} wait {8} out {9}{10}{11}{12}{13}", myPoint.IndexOfLine, myPoint.X, myPoint.Y, myPoint.Z, myPoint.A,
             myPoint.IsDown() ? "down" : "up", myPoint.Speed, myPoint.SpindleSpeed, myPoint.Wait, myPoint.Output,
-            myPoint.Get(C_Commands1.M03) ? " M03" : "", myPoint.IsM00() ? " M00" : "");
+            myPoint.IsG41() ? " G41" : "", myPoint.IsG42() ? " G42" : "", myCommands, myPoint.IsM00() ? " M00" : "");
         }
       }
       Console.WriteLine("Read {0} of {1}", myFileReader.CurrentCount, myFileReader.MaxCount);
