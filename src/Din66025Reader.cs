@@ -630,6 +630,8 @@ namespace De.Selmerex.Din66025
         if (myValue.X != null) myValue.X += (float)myProperties.ZeroPosition.X;
       if (BitNr.IsOne(C_Y, myAxisMove))
         if (myValue.Y != null) myValue.Y += (float)myProperties.ZeroPosition.Y;
+      if (BitNr.IsOne(C_Z, myAxisMove))
+        if (myValue.Z != null) myValue.Z += (float)myProperties.ZeroPosition.Z;
       if (BitNr.IsOne(C_A, myAxisMove))
         if (myValue.A != null) myValue.A += (float)myProperties.ZeroPosition.A;
 

@@ -153,9 +153,12 @@ namespace De.Selmerex.Din66025
 
       if ((aE) && (myE > 0))
       {
+        // The dwell point stands at the final depth, so the tool waits at the bottom.
+        aPosition.Z = (float) myZ;
         aPosition.Wait = myE;
         myList.Add(aPosition.ToByteArray());
         aPosition.Wait = 0;
+        aPosition.Z = aPolygon.Z;
       }
 
       aPosition.SetUp();

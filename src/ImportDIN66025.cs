@@ -151,12 +151,10 @@ namespace De.Selmerex.Din66025
                     break;
                 // Gegendruck aus
                 case C_M04:
-                    // M04 reads Output.Value without a null check, so M04 on a position whose
-                    // Output was never set throws InvalidOperationException.
-                    aPolygon.Output = De.Selmerex.Source.BitNr.Reset(1, aPolygon.Output.Value); // cut
+                    // An output that was never set counts as all off.
+                    aPolygon.Output = De.Selmerex.Source.BitNr.Reset(1, aPolygon.Output.GetValueOrDefault()); // cut
                     // The M04Input mapping here must stay in step with SetRelay and ResetM04. It
-                    // is applied regardless of the M04 flag, which only gates ResetM04. Inputs 10
-                    // to 13 are switched on here, but ResetM04 never switches them off.
+                    // is applied regardless of the M04 flag, which only gates ResetM04.
                     switch (myProperties.M04Input)
                     {
                         case 3:
@@ -377,6 +375,18 @@ namespace De.Selmerex.Din66025
                     case 8:
                         aPolygon.Set(De.Selmerex.Source.C_Commands1.HoeheneinstellungOben, false); // hoch
                         break;
+                    case 10:
+                        aPolygon.Set(De.Selmerex.Source.C_Commands1.HoeheneinstellungUnten, false); // runter
+                        break;
+                    case 11:
+                        aPolygon.Set(De.Selmerex.Source.C_Commands1.MachineLight, false); //machinelight
+                        break;
+                    case 12:
+                        aPolygon.Set(De.Selmerex.Source.C_Commands1.Scherenrueckzug, false); //Scherenrueckzug
+                        break;
+                    case 13:
+                        aPolygon.Set(De.Selmerex.Source.C_Commands1.AbsaugungAn, false); //Absaugung
+                        break;
                     case 14:
                         aPolygon.Set(De.Selmerex.Source.C_Commands1.Relay3On, false); // Relay3
                         break;
@@ -446,10 +456,10 @@ namespace De.Selmerex.Din66025
         public Nullable<double> GetValue(Axis aAxis, String aString, int aStartIndex)
         {
             // Only the first '#' at or after aStartIndex is examined. If it is followed by neither
-            // 'P' nor 'W', the method returns null without looking at any later '#' in the line. A
-            // '#' as the last character makes aString[myIndex + 1] throw IndexOutOfRangeException.
+            // 'P' nor 'W', or is the last character, the method returns null without looking at
+            // any later '#' in the line.
             int myIndex = aString.IndexOf("#", aStartIndex);
-            if (myIndex != -1)
+            if ((myIndex != -1) && (myIndex + 1 < aString.Length))
             {
                 switch (aString[myIndex + 1])
                 {
@@ -568,11 +578,10 @@ namespace De.Selmerex.Din66025
                         if (g98 != -1 && L != -1 && L > g98)
                         {
                             myL0Detected = true;
-                            // "L0" anywhere in the header line ends the current sub-program. Note
-                            // that this test also matches headers such as "L05", so those close
-                            // the current sub-program instead of opening a new one.
+                            // "L0" not followed by another digit ends the current sub-program, so
+                            // a header such as "L05" opens a new one.
                             int L0 = aDin66025Parser.Current.IndexOf("L0");
-                            if (L0 != -1)
+                            if ((L0 != -1) && (De.Selmerex.Source.DllString.StrToL(aDin66025Parser.Current.Substring(L0 + 1)) == 0))
                             {
                                 // A sub-program is stored only if it has at least one body line
                                 // besides its header. A header followed directly by L0 is dropped.
@@ -774,14 +783,13 @@ namespace De.Selmerex.Din66025
                 Int32 index;
                 for (Int32 i = 0; i < C_NCP.Length; i++)
                 {
-                    // Only the first matching keyword is translated, and only that keyword's
-                    // occurrences are replaced. A line holding two different keywords keeps the
-                    // second one untranslated. C_NCP and C_DIN are parallel arrays and must stay
+                    // Every keyword on the line is translated, in array order, so CCWABS is
+                    // replaced before CWABS. C_NCP and C_DIN are parallel arrays and must stay
                     // the same length and order.
                     index = aString.IndexOf(C_NCP[i]);
                     if (index != -1)
                     {
-                        return aString.Replace(C_NCP[i], C_DIN[i]);
+                        aString = aString.Replace(C_NCP[i], C_DIN[i]);
                     }
                 }
             }

@@ -29,7 +29,8 @@ namespace De.Selmerex.Din66025
 
     /// <summary>
     /// Returns the lines of "&lt;number&gt;.nc" up to but not including the first line containing
-    /// "L0", or null when the file is missing. A read error ends the list early without raising.
+    /// "L0" not followed by another digit, or null when the file is missing. A read error ends the
+    /// list early without raising.
     /// </summary>
     public List<string> Get(int aLxx)
     {
@@ -43,7 +44,7 @@ namespace De.Selmerex.Din66025
           while (myDin66025Parser.Read())
           {
             int aIndex = myDin66025Parser.Current.IndexOf("L0");
-            if (aIndex != -1)
+            if ((aIndex != -1) && (De.Selmerex.Source.DllString.StrToL(myDin66025Parser.Current.Substring(aIndex + 1)) == 0))
             {
               // The return still passes through finally, so the parser is closed on this path too.
               return aList;
@@ -58,6 +59,7 @@ namespace De.Selmerex.Din66025
         {
           myDin66025Parser.Close();  
         }
+        return aList;
       }
       return null;
     }

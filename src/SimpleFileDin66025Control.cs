@@ -59,7 +59,7 @@ namespace De.Selmerex.Din66025
 			{
 				try
 				{
-					return (byte) comboBoxDinCircle.SelectedIndex;
+					return checked((byte) comboBoxDinCircle.SelectedIndex);
 				}
 				catch
 				{

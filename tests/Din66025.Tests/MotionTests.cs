@@ -83,11 +83,11 @@ namespace De.Selmerex.Din66025.Tests
     public void WorkOffsetsAndZeroPositionAreAdded()
     {
       DinProperties myProperties = new DinProperties();
-      myProperties.ZeroPosition = new PointD4D { X = 100, Y = 200 };
+      myProperties.ZeroPosition = new PointD4D { X = 100, Y = 200, Z = 300 };
       List<Position> myPoints = Import.Run("G54 X10 Y20 Z0\nG55 X1 Y1 Z1\nG01 X1 Y1 Z1\nG53\nG01 X5\nG60\nG01 X3\n", myProperties);
       Assert.Equal(new float?[] { 102, 105, 104 }, myPoints.Select(thePoint => thePoint.X));
       Assert.Equal(new float?[] { 202, 201, 202 }, myPoints.Select(thePoint => thePoint.Y));
-      Assert.Equal(new float?[] { 2, 1, 2 }, myPoints.Select(thePoint => thePoint.Z));
+      Assert.Equal(new float?[] { 302, 301, 302 }, myPoints.Select(thePoint => thePoint.Z));
     }
 
     [Fact]
@@ -110,12 +110,13 @@ namespace De.Selmerex.Din66025.Tests
     [Fact]
     public void G84DrillsInStepsAtTheLinesXY()
     {
-      List<Position> myPoints = Import.Run("G00 X0 Y0 Z5\nG84 X10 Y20 Z-5 D2 H2 F100\nG80\nG01 Z6\n");
+      List<Position> myPoints = Import.Run("G00 X0 Y0 Z5\nG84 X10 Y20 Z-5 D2 H2 F100 E1\nG80\nG01 Z6\n");
       List<Position> myCycle = myPoints.Skip(1).Take(myPoints.Count - 2).ToList();
       Assert.All(myCycle, thePoint => Assert.Equal(new float?[] { 10, 20 }, new[] { thePoint.X, thePoint.Y }));
       Assert.Equal(new float?[] { -2, -4, -5 }, myCycle.Where(thePoint => thePoint.IsDown()).Select(thePoint => thePoint.Z));
       Assert.All(myCycle.Where(thePoint => thePoint.IsDown()), thePoint => Assert.Equal(100f, thePoint.Speed));
       Assert.Equal(3, myCycle.Count(thePoint => thePoint.Z == 2 && !thePoint.IsDown()));
+      Assert.Equal(-5f, myCycle.Single(thePoint => thePoint.Wait == 1000).Z);
       Assert.Equal(new float?[] { 10, 20 }, new[] { myPoints.Last().X, myPoints.Last().Y });
     }
 
@@ -151,6 +152,11 @@ namespace De.Selmerex.Din66025.Tests
       Assert.Equal(new[] { false, false, false, true, false, false, false, false }, myPoints.Select(thePoint => thePoint.Get(C_Commands1.Gegendruck)));
       Assert.Equal(new[] { false, false, false, false, false, true, false, false }, myPoints.Select(thePoint => thePoint.Get(C_Commands1.Relay1On)));
       Assert.Equal(new[] { false, false, false, false, false, false, true, false }, myPoints.Select(thePoint => thePoint.IsM00()));
+
+      myProperties.M04Input = 10;
+      List<Position> myWithoutM03 = Import.Run("M04 G01 X0 Y0 Z0\nM05 X1\n", myProperties);
+      Assert.Equal(new uint?[] { 0, 0 }, myWithoutM03.Select(thePoint => thePoint.Output));
+      Assert.Equal(new[] { true, false }, myWithoutM03.Select(thePoint => thePoint.Get(C_Commands1.HoeheneinstellungUnten)));
     }
   }
 }

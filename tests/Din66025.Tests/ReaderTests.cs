@@ -69,12 +69,13 @@ namespace De.Selmerex.Din66025.Tests
       string myDirectory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
       Directory.CreateDirectory(myDirectory);
       Import.Write("L12 header\nG01 X5\nG01 Y6\nL0\nG01 X66\n", myDirectory, "12.nc");
+      Import.Write("L13 header\nG01 X7\n", myDirectory, "13.nc");
       DinProperties myProperties = new DinProperties();
       myProperties.LxxDirectory = myDirectory;
 
-      List<Position> myPoints = Import.Run("G01 X0 Y0 Z0\nL12\nG01 Z1\nM30\n", myProperties);
-      Assert.Equal(new float?[] { 0, 5, 5, 5 }, myPoints.Select(thePoint => thePoint.X));
-      Assert.Equal(new float?[] { 0, 0, 6, 6 }, myPoints.Select(thePoint => thePoint.Y));
+      List<Position> myPoints = Import.Run("G01 X0 Y0 Z0\nL12\nG01 Z1\nL13\nM30\n", myProperties);
+      Assert.Equal(new float?[] { 0, 5, 5, 5, 7 }, myPoints.Select(thePoint => thePoint.X));
+      Assert.Equal(new float?[] { 0, 0, 6, 6, 6 }, myPoints.Select(thePoint => thePoint.Y));
     }
 
     [Fact]

@@ -34,6 +34,10 @@ namespace De.Selmerex.Din66025.Tests
         Assert.Contains(myDialog.Controls.OfType<Button>(), theButton => theButton.DialogResult == DialogResult.OK && theButton.Text != "");
       }
 
+      // With no entry chosen yet, the control gives the first mode.
+      using (SimpleFileDin66025Control myControl = new SimpleFileDin66025Control())
+        Assert.Equal(0, myControl.ArcSolution);
+
       // Without ViewPropertiesDialog nothing opens, so the call returns at once.
       DinProperties myHidden = new DinProperties();
       myHidden.ViewPropertiesDialog = false;
