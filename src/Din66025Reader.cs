@@ -262,11 +262,11 @@ namespace De.Selmerex.Din66025
       {
         // While the last modal code is a loop command, coordinates on the line are not read as a
         // move.
-        if (myGxx != 25 && myGxx != 26)
+        if (myGxx != C_Din66025.G25 && myGxx != C_Din66025.G26)
         {
-          // Arcs, the G87 and G84 cycles and the work-offset codes (mapped to 101) take their own
+          // Arcs, the G87 and G84 cycles and the work-offset codes (mapped to G54_60) take their own
           // coordinates, so plain axis words are read only when none of them applies.
-          if ((G2G3(aLine) == false) && (myGxx != 87) && (myGxx != 84) && (myGxx != 101))
+          if ((G2G3(aLine) == false) && (myGxx != C_Din66025.G87) && (myGxx != C_Din66025.G84) && (myGxx != C_Din66025.G54_60))
           {
             Coordinate('X', aLine);
             Coordinate('Y', aLine);
@@ -308,13 +308,13 @@ namespace De.Selmerex.Din66025
             if (myIsG91) myRelativX = myPolygon.X.Value;
             // The flag is set only once per axis, so repeated words do not change myAxisMove
             // again.
-            if (BitNr.IsOne(C_X, myAxisMove) == false) myAxisMove++;
+            if (BitNr.IsOne(C_X, myAxisMove) == false) myAxisMove += C_X;
             myNewXYZA = true;
             break;
           case 'Y':
             myPolygon.Y = myCoordinate + myRelativY;
             if (myIsG91) myRelativY = myPolygon.Y.Value;
-            if (BitNr.IsOne(C_Y, myAxisMove) == false) myAxisMove += 2;
+            if (BitNr.IsOne(C_Y, myAxisMove) == false) myAxisMove += C_Y;
             myNewXYZA = true;
             break;
           case 'Z':
@@ -328,7 +328,7 @@ namespace De.Selmerex.Din66025
             else
               myPolygon.Z = myCoordinate + myRelativZ;
             if (myIsG91) myRelativZ = myPolygon.Z.Value;
-            if (BitNr.IsOne(C_Z, myAxisMove) == false) myAxisMove += 4;
+            if (BitNr.IsOne(C_Z, myAxisMove) == false) myAxisMove += C_Z;
             myNewXYZA = true;
             break;
           default:
@@ -336,7 +336,7 @@ namespace De.Selmerex.Din66025
             {
               myPolygon.A = myCoordinate + myRelativA;
               if (myIsG91) myRelativA = myPolygon.A.Value;
-              if (BitNr.IsOne(C_A, myAxisMove) == false) myAxisMove += 8;
+              if (BitNr.IsOne(C_A, myAxisMove) == false) myAxisMove += C_A;
               myNewXYZA = true;
             }
             break;
@@ -358,12 +358,12 @@ namespace De.Selmerex.Din66025
           int iX = DllString.StrToL(aLine.Substring(myIndex + 1));
           switch (iX)
           {
-            case 0:
-              myGxx = 0;
+            case C_Din66025.G0:
+              myGxx = C_Din66025.G0;
               myPolygon.SetUp();
               myIndex += 2; break;
-            case 1:
-              myGxx = 1;
+            case C_Din66025.G1:
+              myGxx = C_Din66025.G1;
               myPolygon.SetDown();
               myIndex++; break;
             case 2:
@@ -372,38 +372,38 @@ namespace De.Selmerex.Din66025
             case 3:
               myGxx = 3;
               myIndex++; break;
-            case 4:
+            case C_Din66025.G4:
               G4(aLine, myIndex + 1);
               myIndex += 2;
               break;
             // With G40NextLine set, cancelling compensation is delayed to the next line instead of
             // applying at once.
-            case 40: { if (myProperties.G40NextLine) myG40NextLine = true; else myPolygon.SetG40(); myIndex += 2; } break;
-            case 41: myPolygon.SetG41(); myIndex += 2; break;
-            case 42: myPolygon.SetG42(); myIndex++; break;
+            case C_Din66025.G40: { if (myProperties.G40NextLine) myG40NextLine = true; else myPolygon.SetG40(); myIndex += 2; } break;
+            case C_Din66025.G41: myPolygon.SetG41(); myIndex += 2; break;
+            case C_Din66025.G42: myPolygon.SetG42(); myIndex++; break;
             // A loop is stored only if G25 parses. G26 drops the innermost loop once G26 on it
             // returns false.
-            case 25: { myGxx = 25; G2526Loop myLoop = new G2526Loop(); if (myLoop.G25(aLine)) myLoopList.Add(myLoop); return true; }
-            case 26: { myGxx = 26; if (myLoopList.Count > 0) { if (myLoopList[myLoopList.Count - 1].G26(myDin66025Parser) == false) myLoopList.RemoveAt(myLoopList.Count - 1); } return true; }
-            case 53: { myG53G60.SetG53(); myIndex += 2; } break;
-            case 54: { myGxx = 101; myIndex = myG53G60.SetG54_G59(54, aLine, myIndex + 1); } break;
-            case 55: { myGxx = 101; myIndex = myG53G60.SetG54_G59(55, aLine, myIndex + 1); } break;
-            case 56: { myGxx = 101; myIndex = myG53G60.SetG54_G59(56, aLine, myIndex + 1); } break;
-            case 57: { myGxx = 101; myIndex = myG53G60.SetG54_G59(57, aLine, myIndex + 1); } break;
-            case 58: { myGxx = 101; myIndex = myG53G60.SetG54_G59(58, aLine, myIndex + 1); } break;
-            case 59: { myGxx = 101; myIndex = myG53G60.SetG54_G59(59, aLine, myIndex + 1); } break;
-            case 60: { myGxx = 101; myG53G60.SetG60(); myIndex += 2; } break;
-            case 80: { myG84.Reset(); myGxx = 0; myIndex += 2; } break;
-            case 84: { myGxx = 84; myIndex = myG84.Set(ref myPolygon, aLine, myIndex + 1); myG84.Polygons.ForEach(delegate(byte[] theBytes) { Position myPolygon1 = new Position(); myPolygon1.Set(theBytes); InsertM03M05(ref myPolygon1); Save(ref myPolygon1); }); } break;
-            case 86: { myGxx = 86; } break;
-            case 87: { myGxx = 87; myIndex = SetG87(aLine, myIndex); } break;
+            case C_Din66025.G25: { myGxx = C_Din66025.G25; G2526Loop myLoop = new G2526Loop(); if (myLoop.G25(aLine)) myLoopList.Add(myLoop); return true; }
+            case C_Din66025.G26: { myGxx = C_Din66025.G26; if (myLoopList.Count > 0) { if (myLoopList[myLoopList.Count - 1].G26(myDin66025Parser) == false) myLoopList.RemoveAt(myLoopList.Count - 1); } return true; }
+            case C_Din66025.G53: { myG53G60.SetG53(); myIndex += 2; } break;
+            case C_Din66025.G54: { myGxx = C_Din66025.G54_60; myIndex = myG53G60.SetG54_G59(C_Din66025.G54, aLine, myIndex + 1); } break;
+            case C_Din66025.G55: { myGxx = C_Din66025.G54_60; myIndex = myG53G60.SetG54_G59(C_Din66025.G55, aLine, myIndex + 1); } break;
+            case C_Din66025.G56: { myGxx = C_Din66025.G54_60; myIndex = myG53G60.SetG54_G59(C_Din66025.G56, aLine, myIndex + 1); } break;
+            case C_Din66025.G57: { myGxx = C_Din66025.G54_60; myIndex = myG53G60.SetG54_G59(C_Din66025.G57, aLine, myIndex + 1); } break;
+            case C_Din66025.G58: { myGxx = C_Din66025.G54_60; myIndex = myG53G60.SetG54_G59(C_Din66025.G58, aLine, myIndex + 1); } break;
+            case C_Din66025.G59: { myGxx = C_Din66025.G54_60; myIndex = myG53G60.SetG54_G59(C_Din66025.G59, aLine, myIndex + 1); } break;
+            case C_Din66025.G60: { myGxx = C_Din66025.G54_60; myG53G60.SetG60(); myIndex += 2; } break;
+            case C_Din66025.G80: { myG84.Reset(); myGxx = C_Din66025.G0; myIndex += 2; } break;
+            case C_Din66025.G84: { myGxx = C_Din66025.G84; myIndex = myG84.Set(ref myPolygon, aLine, myIndex + 1); myG84.Polygons.ForEach(delegate(byte[] theBytes) { Position myPolygon1 = new Position(); myPolygon1.Set(theBytes); InsertM03M05(ref myPolygon1); Save(ref myPolygon1); }); } break;
+            case C_Din66025.G86: { myGxx = C_Din66025.G86; } break;
+            case C_Din66025.G87: { myGxx = C_Din66025.G87; myIndex = SetG87(aLine, myIndex); } break;
             // G90 clears all incremental bases, so later words are absolute again.
-            case 90: { myRelativX = 0; myRelativY = 0; myRelativZ = 0; myRelativA = 0; myIsG91 = false; myIndex += 2; } break;
+            case C_Din66025.G90: { myRelativX = 0; myRelativY = 0; myRelativZ = 0; myRelativA = 0; myIsG91 = false; myIndex += 2; } break;
             // G91 takes the current absolute position of each axis that is set as the base for
             // relative words.
-            case 91: { if (myPolygon.X != null) myRelativX = myPolygon.X.Value; if (myPolygon.Y != null) myRelativY = myPolygon.Y.Value; if (myPolygon.Z != null) myRelativZ = myPolygon.Z.Value; if (myPolygon.A != null) myRelativA = myPolygon.A.Value; myIsG91 = true; myIndex++; } break;
-            case 70: { myIsG70 = true; myIndex += 2; } break;
-            case 71: { myIsG70 = false; myIndex += 2; } break;
+            case C_Din66025.G91: { if (myPolygon.X != null) myRelativX = myPolygon.X.Value; if (myPolygon.Y != null) myRelativY = myPolygon.Y.Value; if (myPolygon.Z != null) myRelativZ = myPolygon.Z.Value; if (myPolygon.A != null) myRelativA = myPolygon.A.Value; myIsG91 = true; myIndex++; } break;
+            case C_Din66025.G70: { myIsG70 = true; myIndex += 2; } break;
+            case C_Din66025.G71: { myIsG70 = false; myIndex += 2; } break;
             default: myIndex++; break;
           }
         }
@@ -694,14 +694,14 @@ namespace De.Selmerex.Din66025
             myPolygon.X = myCoordinate + myRelativX;
            
             if (myIsG91) myRelativX = myPolygon.X.Value;
-            if (BitNr.IsOne(C_X, myAxisMove) == false) myAxisMove++;
+            if (BitNr.IsOne(C_X, myAxisMove) == false) myAxisMove += C_X;
             myNewXYZA = true;
             return true;
           case 'Y':
             myPolygon.Y = myCoordinate + myRelativY;
            
             if (myIsG91) myRelativY = myPolygon.Y.Value;
-            if (BitNr.IsOne(C_Y, myAxisMove) == false) myAxisMove += 2;
+            if (BitNr.IsOne(C_Y, myAxisMove) == false) myAxisMove += C_Y;
             myNewXYZA = true;
             return true;
           case 'Z':
@@ -712,7 +712,7 @@ namespace De.Selmerex.Din66025
               myPolygon.Z = myCoordinate + myRelativZ;
             
             if (myIsG91) myRelativZ = myPolygon.Z.Value;
-            if (BitNr.IsOne(C_Z, myAxisMove) == false) myAxisMove += 4;
+            if (BitNr.IsOne(C_Z, myAxisMove) == false) myAxisMove += C_Z;
             myNewXYZA = true;
             return true;
           default:
@@ -720,7 +720,7 @@ namespace De.Selmerex.Din66025
             {
               myPolygon.A = myCoordinate + myRelativA;
               if (myIsG91) myRelativA = myPolygon.A.Value;
-              if (BitNr.IsOne(C_A, myAxisMove) == false) myAxisMove += 8;
+              if (BitNr.IsOne(C_A, myAxisMove) == false) myAxisMove += C_A;
               myNewXYZA = true;
               return true;
             }
