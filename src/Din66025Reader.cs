@@ -80,7 +80,7 @@ namespace De.Selmerex.Din66025
     public Din66025Reader(DinProperties aProperties)
     {
       myProperties = aProperties;
-      SetInstacesWithNewProperties();
+      SetInstancesWithNewProperties();
     }
 
     public long MaxCount { get { return myMaxCount; } }
@@ -94,7 +94,7 @@ namespace De.Selmerex.Din66025
         mySettings.Show(aFormObject);
       }
     }
-    private void SetInstacesWithNewProperties()
+    private void SetInstancesWithNewProperties()
     {
       myMxx = new Mxx(myProperties);
       myArc = new Arc(myProperties.ArcSolution);
@@ -110,7 +110,7 @@ namespace De.Selmerex.Din66025
       // This overload clears the extra settings and runs the NCP conversion. The other overload
       // does neither.
       myExtraInstructionSettings = null;
-      SetInstacesWithNewProperties();
+      SetInstancesWithNewProperties();
       try
       {
         myDin66025Parser.File = aFile;
@@ -143,7 +143,7 @@ namespace De.Selmerex.Din66025
     {
       myExtraInstructionSettings = aExtraInstructionSettings;
 
-      SetInstacesWithNewProperties();
+      SetInstancesWithNewProperties();
       
       try
       {
@@ -228,8 +228,8 @@ namespace De.Selmerex.Din66025
     }
     private static bool IsDin(string aString, string aCommand)
     {
-      long myInteger = aString.IndexOf(aCommand);
-      if ((myInteger < C_ReadBytes) && (myInteger >= 0)) return true;
+      long myIndex = aString.IndexOf(aCommand);
+      if ((myIndex < C_ReadBytes) && (myIndex >= 0)) return true;
       return false;
     }
 
@@ -355,8 +355,8 @@ namespace De.Selmerex.Din66025
         myIndex = aLine.IndexOf('G', myIndex);
         if (myIndex != -1)
         {
-          int iX = DllString.StrToL(aLine.Substring(myIndex + 1));
-          switch (iX)
+          int myGCode = DllString.StrToL(aLine.Substring(myIndex + 1));
+          switch (myGCode)
           {
             case C_Din66025.G0:
               myGxx = C_Din66025.G0;
@@ -416,7 +416,7 @@ namespace De.Selmerex.Din66025
       if (myG40NextLine)
       {
         myPolygon.SetG40();
-        myG40NextLine = false; ;
+        myG40NextLine = false;
       }
     }
     private int SetG87(string aLine, int aIndex)
@@ -539,7 +539,7 @@ namespace De.Selmerex.Din66025
       if (Index != -1)
       {
         // Tool numbers outside 0 to 99 map to tool 0.
-        byte myText = GetNumber(DllString.StrToL(aLine.Substring(Index + 1)));
+        byte myTool = GetNumber(DllString.StrToL(aLine.Substring(Index + 1)));
         double myDiameter = -1;
         // D is searched for only after the T number, so a D earlier on the line is not taken as
         // the diameter.
@@ -547,7 +547,7 @@ namespace De.Selmerex.Din66025
         if (Index != -1) myDiameter = DllString.StrToD(aLine.Substring(Index + 1));
         // A new layer starts only when the tool number changes. Repeating the same T keeps the
         // current layer.
-        if ((myList.Count == 0) || (myList[myList.Count - 1].Txx != myText)) myList.Add(new Layer(0, myID, myText, myDiameter));
+        if ((myList.Count == 0) || (myList[myList.Count - 1].Txx != myTool)) myList.Add(new Layer(0, myID, myTool, myDiameter));
       }
     }
 
@@ -563,23 +563,23 @@ namespace De.Selmerex.Din66025
       if (aLxx == false)
         return false;
 
-      Lxx myLLx;
+      Lxx myLxx;
       int myIndex = aLine.IndexOf('L');
       // L counts as a subprogram call only when at most two characters follow it, as in "L12".
       if ((myIndex != -1) && (aLine.Length <= (myIndex + 3)))
       {
 
-        int myLXX = DllString.StrToL(aLine.Substring(myIndex + 1));
+        int myLxxNumber = DllString.StrToL(aLine.Substring(myIndex + 1));
 
-        myLLx = new Lxx();
-        myLLx.ReadLxx(myDin66025Parser);
-        myLxxList = myLLx.GetLxx(myLXX);
+        myLxx = new Lxx();
+        myLxx.ReadLxx(myDin66025Parser);
+        myLxxList = myLxx.GetLxx(myLxxNumber);
 
         // A subprogram defined in the program itself wins over a file in the Lxx directory.
         if (myLxxList != null) return true;
         if (myLxxDir == null) myLxxDir = new LxxDir(myProperties.LxxDirectory);
 
-        myLxxList = myLxxDir.Get(myLXX);
+        myLxxList = myLxxDir.Get(myLxxNumber);
 
         return true;
       }
