@@ -53,7 +53,6 @@ namespace De.Selmerex.Din66025
     {
       myZ = 0.0;
       myD = 0.0;
-      myD = 0.0;
       myH = 0.0;
       myE = 0;
       myF = 0.0f;
@@ -170,13 +169,13 @@ namespace De.Selmerex.Din66025
       int nIndex = aLine.IndexOf("X", aIndex);
       if (nIndex != -1)
       {
-        aPolygon.X = (float) DllString.StrToF(aLine.Substring(nIndex + 1));
+        aPolygon.X = DllString.StrToF(aLine.Substring(nIndex + 1));
       }
 
       nIndex = aLine.IndexOf("Y", aIndex);
       if (nIndex != -1)
       {
-        aPolygon.Y = (float) DllString.StrToF(aLine.Substring(nIndex+1));
+        aPolygon.Y = DllString.StrToF(aLine.Substring(nIndex+1));
       }
 
       nIndex = aLine.IndexOf("Z", aIndex);

@@ -53,13 +53,13 @@ namespace De.Selmerex.Din66025
       int nIndex = aLine.IndexOf("X", aIndex);
       if (nIndex != -1)
       {
-        aPolygon.X = (float) DllString.StrToF(aLine.Substring(nIndex + 1));
+        aPolygon.X = DllString.StrToF(aLine.Substring(nIndex + 1));
       }
 
       nIndex = aLine.IndexOf("Y", aIndex);
       if (nIndex != -1)
       {
-        aPolygon.Y = (float)DllString.StrToF(aLine.Substring(nIndex + 1));
+        aPolygon.Y = DllString.StrToF(aLine.Substring(nIndex + 1));
       }
 
       nIndex = aLine.IndexOf("Z", aIndex);
