@@ -11,11 +11,6 @@ namespace De.Selmerex.Din66025
   {
     #region variables
 
-    /// <summary>
-    /// Points per 0.1 of radius for a full turn, indexed by ArcDetail.
-    /// </summary>
-    private static readonly int[] C_Solutions = new int[] { 2, 5, 8, 16 };
-
     private int mySolution;
     private Position myStart;
     private double myCenterX;
@@ -35,8 +30,7 @@ namespace De.Selmerex.Din66025
     /// </summary>
     public Arc(ArcDetail aArcDetail)
     {
-      int myIndex = (int)aArcDetail;
-      mySolution = ((myIndex >= 0) && (myIndex < C_Solutions.Length)) ? C_Solutions[myIndex] : C_Solutions[0];
+      mySolution = G87Arc.GetSolution(aArcDetail);
     }
 
     #endregion

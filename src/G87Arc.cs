@@ -181,7 +181,7 @@ namespace De.Selmerex.Din66025
     {
       Init(aPolygon);
 
-      int nSolution = GetSolution();
+      int nSolution = GetSolution(myDinProperties.ArcSolution);
 
       double aRadius = 0.0;
       // The path radius is the pocket radius minus half the tool diameter, so the tool edge
@@ -270,9 +270,9 @@ namespace De.Selmerex.Din66025
     /// Maps the arc resolution setting to points per unit of radius per 0.1; unknown values fall
     /// back to the coarsest.
     /// </summary>
-    private int GetSolution()
+    internal static int GetSolution(ArcDetail aArcSolution)
     {
-      switch ((int)myDinProperties.ArcSolution)
+      switch ((int)aArcSolution)
       {
         case 0:
           return 2;
