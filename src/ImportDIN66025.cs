@@ -580,8 +580,7 @@ namespace De.Selmerex.Din66025
                             myL0Detected = true;
                             // "L0" not followed by another digit ends the current sub-program, so
                             // a header such as "L05" opens a new one.
-                            int L0 = aDin66025Parser.Current.IndexOf("L0");
-                            if ((L0 != -1) && (De.Selmerex.Source.DllString.StrToL(aDin66025Parser.Current.Substring(L0 + 1)) == 0))
+                            if (IsL0(aDin66025Parser.Current))
                             {
                                 // A sub-program is stored only if it has at least one body line
                                 // besides its header. A header followed directly by L0 is dropped.
@@ -625,6 +624,15 @@ namespace De.Selmerex.Din66025
                 // reading the main program as if ReadLxx had not run.
                 aDin66025Parser.Position = myPosition;
             }
+        }
+        /// <summary>
+        /// "L0" not followed by another digit ends a sub-program, in the program and in a file of
+        /// the Lxx directory alike.
+        /// </summary>
+        public static Boolean IsL0(String aLine)
+        {
+            int L0 = aLine.IndexOf("L0");
+            return (L0 != -1) && (De.Selmerex.Source.DllString.StrToL(aLine.Substring(L0 + 1)) == 0);
         }
         /// <summary>
         /// Lxx einlesen

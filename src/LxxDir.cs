@@ -43,8 +43,7 @@ namespace De.Selmerex.Din66025
         {
           while (myDin66025Parser.Read())
           {
-            int aIndex = myDin66025Parser.Current.IndexOf("L0");
-            if ((aIndex != -1) && (De.Selmerex.Source.DllString.StrToL(myDin66025Parser.Current.Substring(aIndex + 1)) == 0))
+            if (Lxx.IsL0(myDin66025Parser.Current))
             {
               // The return still passes through finally, so the parser is closed on this path too.
               return aList;
